@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class Multires : MonoBehaviour {
+
+	private float x;
+	private float y;
+	private SpriteRenderer render = null;
+	void Start ()
+	{
+		x = 800f;
+		y = 480f;
+		float width = Screen.width;
+		float height = Screen.height;
+
+		Screen.orientation = ScreenOrientation.AutoRotation;
+
+		render = (SpriteRenderer)base.gameObject.GetComponent<SpriteRenderer>().renderer;
+
+
+		Vector3 worldsize = Camera.main.WorldToScreenPoint(render.transform.localScale ); 
+		float w = base.transform.localScale.x;
+		float h = base.transform.localScale.y;
+		
+		// Rescales from the 800x480 design size by the screen aspect: on 1280x720 the factor is
+		// 0.6 × 1.78 ≈ 1.07; on 800x480 it is 1.
+		float XScale = ((w*480)/800)* (width/height);   // Scale Factor
+		
+		float YScale = ((h*800)/480)* (width/height); 
+		base.transform.localScale = new Vector3 (XScale, base.transform.localScale.y, base.transform.localScale.z);
+				
+		
+		// Position x uses the same factor so the sprite keeps its place across widths.
+		float xposAdjust =  (base.transform.localPosition.x * 480)/800  * (width/height); 
+		base.transform.localPosition = new Vector3 (xposAdjust, base.transform.localPosition.y, base.transform.localPosition.z);
+
+	}
+}
