@@ -56,9 +56,10 @@ namespace UnityEngine {
 				scenes [name] ();
 		}
 
-		internal static void Call (object o, string method)
+		// Finds the method by name, private ones too, as the engine's messages do.
+		internal static object Call (object o, string method)
 		{
-			o.GetType ().GetMethod (method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke (o, null);
+			return o.GetType ().GetMethod (method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke (o, null);
 		}
 	}
 
@@ -115,8 +116,7 @@ namespace UnityEngine {
 		internal bool started;
 		public Coroutine StartCoroutine (string methodName)
 		{
-			var routine = (IEnumerator)GetType ().GetMethod (methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke (this, null);
-			return Run (new Coroutine { name = methodName, routine = routine });
+			return Run (new Coroutine { name = methodName, routine = (IEnumerator)Engine.Call (this, methodName) });
 		}
 		public Coroutine StartCoroutine (IEnumerator routine) => Run (new Coroutine { routine = routine });
 		Coroutine Run (Coroutine c)
