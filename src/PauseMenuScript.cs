@@ -138,6 +138,7 @@ public class PauseMenuScript : MonoBehaviour {
 		if(mhit.collider.name=="Skipno")
 		{
 			skipdialog.SetActive(false);
+			joystick.SetActive(true);
 			audio.PlayOneShot(adio);
 
 		}

@@ -107,8 +107,8 @@ public class JobTests {
 	[Fact]
 	public void SkipLevelAsksThenEndsGame ()
 	{
-		string o = Play ("click skipLevel;show skipdialog;show joystick;click Skipno;show skipdialog;click skipLevel;click SKipyes;prefs");
-		Assert.Equal ("True,False,False", Values (o, "active"));
+		string o = Play ("click skipLevel;show skipdialog;show joystick;click Skipno;show skipdialog;show joystick;click skipLevel;click SKipyes;prefs");
+		Assert.Equal ("True,False,False,True", Values (o, "active"));
 		Assert.Equal ("skip", Values (o, "GameOver"));
 		Assert.Contains ("level Game Over", o);
 	}
