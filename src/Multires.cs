@@ -14,24 +14,24 @@ public class Multires : MonoBehaviour {
 
 		Screen.orientation = ScreenOrientation.AutoRotation;
 
-		render = (SpriteRenderer)base.gameObject.GetComponent<SpriteRenderer>().renderer;
+		render = GetComponent<SpriteRenderer>();
 
 
 		Vector3 worldsize = Camera.main.WorldToScreenPoint(render.transform.localScale ); 
-		float w = base.transform.localScale.x;
-		float h = base.transform.localScale.y;
+		float w = transform.localScale.x;
+		float h = transform.localScale.y;
 		
 		// Rescales from the 800x480 design size by the screen aspect: on 1280x720 the factor is
 		// 0.6 × 1.78 ≈ 1.07; on 800x480 it is 1.
 		float XScale = ((w*480)/800)* (width/height);   // Scale Factor
 		
 		float YScale = ((h*800)/480)* (width/height); 
-		base.transform.localScale = new Vector3 (XScale, base.transform.localScale.y, base.transform.localScale.z);
+		transform.localScale = new Vector3 (XScale, transform.localScale.y, transform.localScale.z);
 				
 		
 		// Position x uses the same factor so the sprite keeps its place across widths.
-		float xposAdjust =  (base.transform.localPosition.x * 480)/800  * (width/height); 
-		base.transform.localPosition = new Vector3 (xposAdjust, base.transform.localPosition.y, base.transform.localPosition.z);
+		float xposAdjust =  (transform.localPosition.x * 480)/800  * (width/height); 
+		transform.localPosition = new Vector3 (xposAdjust, transform.localPosition.y, transform.localPosition.z);
 
 	}
 }

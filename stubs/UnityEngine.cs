@@ -98,7 +98,6 @@ namespace UnityEngine {
 		public override string name => gameObject.name;
 		public string tag => gameObject.tag;
 		public Transform transform => gameObject.transform;
-		public Renderer renderer => gameObject.GetComponent<Renderer> ();
 		public AudioSource audio => gameObject.GetComponent<AudioSource> ();
 		public Animation animation => gameObject.GetComponent<Animation> ();
 		public Collider collider => gameObject.GetComponent<Collider> ();
@@ -161,8 +160,7 @@ namespace UnityEngine {
 	}
 
 	public class Collider : Component { }
-	public class Renderer : Component { }
-	public class SpriteRenderer : Renderer { }
+	public class SpriteRenderer : Component { }
 	public class TextMesh : Component { public string text; }
 	public class AudioClip : Object { }
 
