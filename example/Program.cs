@@ -116,7 +116,6 @@ public static class Program {
 		hudObject.AddComponent<AudioSource> ();
 		HudCameraScript hud = hudObject.AddComponent<HudCameraScript> ();
 		PauseMenuScript pause = hudObject.AddComponent<PauseMenuScript> ();
-		new GameObject ("Main Camera") { tag = "MainCamera" }.AddComponent<Camera> ();
 
 		GameObject ground = Button ("ground", 400, 240);
 		ground.transform.localPosition = new Vector3 (400, 240, 10);

@@ -17,15 +17,11 @@ public class Multires : MonoBehaviour {
 		render = GetComponent<SpriteRenderer>();
 
 
-		Vector3 worldsize = Camera.main.WorldToScreenPoint(render.transform.localScale ); 
 		float w = transform.localScale.x;
-		float h = transform.localScale.y;
 		
 		// Rescales from the 800x480 design size by the screen aspect: on 1280x720 the factor is
 		// 0.6 × 1.78 ≈ 1.07; on 800x480 it is 1.
 		float XScale = ((w*480)/800)* (width/height);   // Scale Factor
-		
-		float YScale = ((h*800)/480)* (width/height); 
 		transform.localScale = new Vector3 (XScale, transform.localScale.y, transform.localScale.z);
 				
 		

@@ -153,10 +153,8 @@ namespace UnityEngine {
 	}
 
 	public class Camera : Component {
-		public static Camera main => Engine.objects.Find (o => o.tag == "MainCamera" && o.activeInHierarchy)?.GetComponent<Camera> ();
 		// Screen and world share one plane.
 		public Ray ScreenPointToRay (Vector3 position) => new Ray { origin = position };
-		public Vector3 WorldToScreenPoint (Vector3 position) => position;
 	}
 
 	public class Collider : Component { }
