@@ -18,7 +18,7 @@ public class PauseMenuScript : MonoBehaviour {
 	public AudioClip refilsound;
 	public AudioClip coinsound;
 	public AudioClip lowbatterysound;
-	int flag=0;
+	int blinkPhase=0;
 	void Awake()
 	{
 		// Loaded here so an interstitial is ready when restart shows it.
@@ -27,9 +27,9 @@ public class PauseMenuScript : MonoBehaviour {
 	void Start () {
 
 
-		// sss restarts itself every 0.5 s and, while lowbatterysound is 1, toggles the indicator
-		// so it blinks.
-		StartCoroutine("sss");
+		// blinkBatteryIndicator restarts itself every 0.5 s and, while lowbatterysound is 1,
+		// toggles the indicator so it blinks.
+		StartCoroutine("blinkBatteryIndicator");
 		batterylowIndicator.SetActive(false);
 		PlayerPrefs.SetInt ("cam", 0);
 		pausebutton.SetActive(true);
@@ -60,7 +60,7 @@ public class PauseMenuScript : MonoBehaviour {
 		}
 		if(PlayerPrefs.GetInt("lowbatterysound")==1)
 		{
-			StartCoroutine("www");
+			StartCoroutine("playLowBatterySound");
 		}
 		myRay = HudCamera.ScreenPointToRay (Input.mousePosition);
 		
@@ -71,28 +71,28 @@ public class PauseMenuScript : MonoBehaviour {
 		}
 	
 	}
-	private IEnumerator www() 
+	private IEnumerator playLowBatterySound() 
 	{
 		
 		yield return new WaitForSeconds(1);
 		 audio.PlayOneShot (lowbatterysound);
-		StopCoroutine ("www");
+		StopCoroutine ("playLowBatterySound");
 	}
 	
-	private IEnumerator sss() {
+	private IEnumerator blinkBatteryIndicator() {
 		yield return new WaitForSeconds(0.5f);
 	if (PlayerPrefs.GetInt("lowbatterysound") == 1) {
 	
-			if(flag==0){
+			if(blinkPhase==0){
 				batterylowIndicator.SetActive(true);
-				 flag=1;}
+				 blinkPhase=1;}
 		
-			else if(flag==1){
-				flag=0;
+			else if(blinkPhase==1){
+				blinkPhase=0;
 				batterylowIndicator.SetActive(false) ;  
 			}
 	}
-	StartCoroutine("sss");
+	StartCoroutine("blinkBatteryIndicator");
 	}
 	void buttonFunctions (RaycastHit mhit)
 	{
